@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reactive.Disposables;
+
+namespace Alririo.IO
+{
+    using Collections.Generic;
+
+    /// <summary>
+    /// Serialises reads and writes of the same file within this process, matching paths
+    /// case-insensitively after normalising them.
+    /// </summary>
+    public static class ConcurrentFile
+    {
+        private static readonly Dictionary<string, object> Locks = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        public static string ReadAllText(string path)
+        {
+            using (EnsureLock(path, out var fileLock))
+            {
+                lock (fileLock)
+                {
+                    return File.ReadAllText(path);
+                }
+            }
+        }
+
+        public static void WriteAllText(string path, string content)
+        {
+            using (EnsureLock(path, out var fileLock))
+            {
+                lock (fileLock)
+                {
+                    File.WriteAllText(path, content);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Normalising first makes different spellings of one path share a lock object. Locks is
+        /// guarded by its own monitor because the Dictionary is not thread-safe.
+        /// </summary>
+        private static IDisposable EnsureLock(string path, out object fileLock)
+        {
+            path = NormalizePath(path);
+            lock (Locks)
+            {
+                fileLock = Locks.GetOrAdd(path, _ => new object());
+            }
+            // Disposal removes the entry even while another caller still holds that lock object,
+            // so a third caller can receive a new object for the same path.
+            return Disposable.Create(() => RemoveLock(path));
+        }
+
+        private static void RemoveLock(string path)
+        {
+            lock (Locks)
+            {
+                Locks.Remove(path);
+            }
+        }
+
+        private static string NormalizePath(string path)
+        {
+            // Going through Uri lets file URIs be accepted; relative paths make the Uri
+            // constructor throw.
+            return Path.GetFullPath(new Uri(path).LocalPath);
+        }
+    }
+}
