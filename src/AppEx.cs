@@ -59,9 +59,7 @@ namespace Alririo
 			get
 			{
 				String result = String.Empty;
-				// Uses this library's assembly, not the entry assembly, unlike ProductName and
-				// ProductVersion, so the company comes from the library's own attributes.
-				var assembly = Assembly.GetExecutingAssembly();
+				var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly();
 				var companyAttributes = (AssemblyCompanyAttribute[])assembly.GetCustomAttributes(typeof(AssemblyCompanyAttribute), true);
 				if ((companyAttributes != null) && (companyAttributes.Length != 0))
 				{

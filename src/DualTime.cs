@@ -8,6 +8,12 @@ namespace Alririo
     /// </summary>
     public struct DualTime : IEquatable<DualTime>
     {
+        public DualTime(DateTimeOffset local, DateTimeOffset remote)
+        {
+            Local = local;
+            Remote = remote;
+        }
+
         public DateTimeOffset Local { get; }
         public DateTimeOffset Remote { get; }
 

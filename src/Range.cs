@@ -173,14 +173,14 @@ namespace Alririo
 		public static IRange Intersect(this IEnumerable<IRange> ranges)
 		{
 			// No ranges give Empty; one range is returned unchanged; otherwise the first is
-			// intersected with the union of the rest.
+			// intersected with the cut set of the rest.
 			var range = ranges.FirstOrDefault();
 			if (range == null)
 				return Empty;
 
 			var other = ranges.Skip(1);
 			return other.Any()
-				? range.Intersect(Create(other))
+				? range.Intersect(Intersect(other))
 				: range;
 		} // func Intersect
 

@@ -57,10 +57,9 @@ namespace Alririo
         public static TimeSpan AbsDiff(this TimeSpan t1, TimeSpan t2) => t1 > t2 ? t1 - t2 : t2 - t1;
 
         /// <summary>
-        /// Ticks are 100 ns, so the result is ticks/10, truncated. The multiplication comes first,
-        /// which holds only below roughly 29 years.
+        /// Ticks are 100 ns, so the result is ticks/10, truncated.
         /// </summary>
-        public static long Microseconds(this TimeSpan t) => t.Ticks * 1000 / 10000;
+        public static long Microseconds(this TimeSpan t) => t.Ticks / TimeSpan.TicksPerMicrosecond;
         public static double TotalMicroseconds(this TimeSpan t) => t.TotalMilliseconds * 1000;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reactive.Disposables;
+using System.Runtime.CompilerServices;
 
 namespace Alririo.IO
 {
@@ -13,7 +14,7 @@ namespace Alririo.IO
     /// </summary>
     public static class ConcurrentFile
     {
-        private static readonly Dictionary<string, object> Locks = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, StrongBox<int>> Locks = new Dictionary<string, StrongBox<int>>(StringComparer.OrdinalIgnoreCase);
 
         public static string ReadAllText(string path)
         {
@@ -46,10 +47,11 @@ namespace Alririo.IO
             path = NormalizePath(path);
             lock (Locks)
             {
-                fileLock = Locks.GetOrAdd(path, _ => new object());
+                // The lock object counts its holders and waiters; the last one to leave removes it.
+                var users = Locks.GetOrAdd(path, _ => new StrongBox<int>());
+                users.Value++;
+                fileLock = users;
             }
-            // Disposal removes the entry even while another caller still holds that lock object,
-            // so a third caller can receive a new object for the same path.
             return Disposable.Create(() => RemoveLock(path));
         }
 
@@ -57,7 +59,10 @@ namespace Alririo.IO
         {
             lock (Locks)
             {
-                Locks.Remove(path);
+                if (--Locks[path].Value == 0)
+                {
+                    Locks.Remove(path);
+                }
             }
         }
 

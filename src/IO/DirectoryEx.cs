@@ -81,9 +81,12 @@ namespace Alririo.IO
                 if (parentDir != null)
                 {
                     string relativeCurrentDir = PathEx.GetRelativePath(parentDir, currentDir);
-                    // Takes the first segment below the common parent. IndexOfAny returns -1 when
-                    // there is no separator, and Substring then throws.
-                    string firstCurrentDirFolder = relativeCurrentDir.Substring(0, relativeCurrentDir.IndexOfAny(PathEx.DirectorySeparatorChars));
+                    // Takes the first segment below the common parent. Without a separator
+                    // currentDir is that segment itself, and its sibling is commonDir.
+                    int separatorIndex = relativeCurrentDir.IndexOfAny(PathEx.DirectorySeparatorChars);
+                    if (separatorIndex < 0)
+                        return commonDir;
+                    string firstCurrentDirFolder = relativeCurrentDir.Substring(0, separatorIndex);
 
                     string relativePath = PathEx.GetRelativePath(Path.Combine(parentDir, firstCurrentDirFolder), currentDir);
                     return Path.Combine(commonDir, relativePath);

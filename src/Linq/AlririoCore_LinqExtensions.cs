@@ -1,5 +1,4 @@
 using Alririo.Collections.Generic;
-using Alririo.Conversion;
 #pragma warning disable CS0618
 
 namespace Alririo.Linq
@@ -12,7 +11,6 @@ namespace Alririo.Linq
 	using System.Reactive.Disposables;
 	using System.Threading;
 	using Collections;
-	using Concurrent;
 
 	public static class AlririoCore_LinqExtensions
 	{

@@ -7,13 +7,14 @@ namespace Alririo.Collections.Generic
 {
     /// <summary>
     /// A set that records each value's position at insertion. The hash set and the dictionary must
-    /// always hold the same values. Indexes come from the dictionary's count at Add time, so after
-    /// a removal a later Add can repeat an index still in use.
+    /// always hold the same values. Add gives one past the highest index handed out, so it never
+    /// repeats an index still in use.
     /// </summary>
     public class IndexedHashSet<T> : IEnumerable<T>
     {
         private readonly Dictionary<T, Element> elements;
         private readonly HashSet<T> hashSet = new HashSet<T>();
+        private int nextIndex;
 
         public IndexedHashSet(params T[] values)
             : this(values as IEnumerable<T>) { }
@@ -32,6 +33,7 @@ namespace Alririo.Collections.Generic
 
             this.elements = new Dictionary<T, Element>(comparer);
             this.elements.AddRange(values.Select((v, i) => KeyValuePair.Create(v, new Element(v, i))));
+            this.nextIndex = this.elements.Count;
         }
 
         /// <summary>
@@ -44,6 +46,7 @@ namespace Alririo.Collections.Generic
 
             this.elements = new Dictionary<T, Element>(comparer);
             this.elements.AddRange(elements.Select((e, i) => KeyValuePair.Create(e.Value, e)));
+            this.nextIndex = this.elements.Values.Select(e => e.Index + 1).DefaultIfEmpty().Max();
         }
 
         public Element this[T value] =>
@@ -85,7 +88,7 @@ namespace Alririo.Collections.Generic
         {
             if (this.hashSet.Add(value))
             {
-                this.elements.Add(value, new Element(value, this.elements.Count));
+                this.elements.Add(value, new Element(value, this.nextIndex++));
                 return true;
             }
 

@@ -55,13 +55,10 @@ namespace Alririo.Collections.Generic
 
             if (this.fallback.Any())
             {
-                // Fallback results are appended without removing duplicates, so a value can appear
-                // more than once.
-                var resultFallback = this.fallback.SelectMany(table => table.GetSynonyms(of)).ToArray();
-                return result.Concat(resultFallback);
+                // Fallback results go into the same set, so each value appears once.
+                result.AddRange(this.fallback.SelectMany(table => table.GetSynonyms(of)));
             }
-            else
-                return result;
+            return result;
         }
 
         [Conditional("DEBUG")]

@@ -1,0 +1,7 @@
+namespace Alririo.Collections
+{
+    public interface IAccessor<T>
+    {
+        T Value { get; set; }
+    }
+}

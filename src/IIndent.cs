@@ -1,0 +1,6 @@
+namespace Alririo
+{
+    public interface IIndent
+    {
+    }
+}
