@@ -9,7 +9,7 @@ namespace Alririo.IO
         /// <summary>
         /// Null above the root.
         /// </summary>
-        public static string GetParentDirectoryName(string path) => Path.GetDirectoryName(path);
+        public static string GetParentDirectoryName(string path) => Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(path));
 
         public static string GetRelativePath(string relativeTo, string path) => Path.GetRelativePath(relativeTo, path);
 

@@ -252,9 +252,9 @@ namespace Alririo.Linq
 		// Example:
 		//    var test = new [] {1,2,3}.If(condition, x => x.Prepend(0), x => x.Prepend(-1));
 		//		var test = new [] {1,2,3}.If(condition, x => x.Prepend(0));
-		public static IEnumerable<T> If<T>(this IEnumerable<T> self, bool condition, Func<IEnumerable<T>, IEnumerable<T>> thenSelector, Func<IEnumerable<T>, IEnumerable<T>> elseSelector = null)
+		public static IEnumerable<T> If<T>(this IEnumerable<T> self, bool condition, Func<IEnumerable<T>, IEnumerable<T>> thenSelector)
 		{
-			return self.If<T, T>(condition, thenSelector, elseSelector ?? (x => x));
+			return self.If<T, T>(condition, thenSelector, x => x);
 		}
 
 		public static IEnumerable<R> If<T, R>(this IEnumerable<T> self, bool condition, Func<IEnumerable<T>, IEnumerable<R>> thenSelector, Func<IEnumerable<T>, IEnumerable<R>> elseSelector)

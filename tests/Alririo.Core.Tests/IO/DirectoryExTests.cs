@@ -17,12 +17,14 @@ namespace Alririo.IO
             Directory.CreateDirectory(sibling);
             var marker = "marker-" + Guid.NewGuid() + ".txt";
             File.WriteAllText(Path.Combine(root, marker), "");
+            File.WriteAllText(Path.Combine(current, marker), "");
             File.WriteAllText(Path.Combine(sibling, "f.txt"), "");
             try
             {
                 Assert.Equal(Path.Combine(root, "test"), DirectoryEx.GetDirectoryNameOfFolderAbove(current, "test"));
                 Assert.Null(DirectoryEx.GetDirectoryNameOfFolderAbove(current, Guid.NewGuid().ToString()));
                 Assert.Equal(root, DirectoryEx.GetDirectoryNameOfFileAbove(current, marker));
+                Assert.Equal(root, DirectoryEx.GetDirectoryNameOfFileAbove(current + Path.DirectorySeparatorChar, marker));
                 Assert.Null(DirectoryEx.GetDirectoryNameOfFileAbove(current, "missing-" + Guid.NewGuid()));
 
                 Assert.Equal(sibling, DirectoryEx.GetSiblingDirectoryName(current, "test"));

@@ -25,7 +25,7 @@ namespace Alririo.Linq
             Assert.True(new[] { 1, 2, 3 }.CountGreaterThan(2));
             Assert.False(new[] { 1, 2, 3 }.CountGreaterThan(3));
             Assert.Equal(new[] { 0, 1 }, new[] { 1 }.If(true, x => x.Prepend(0)));
-            Assert.Equal(new[] { -1, 1 }, new[] { 1 }.If<int, int>(false, x => x.Prepend(0), x => x.Prepend(-1)));
+            Assert.Equal(new[] { -1, 1 }, new[] { 1 }.If(false, x => x.Prepend(0), x => x.Prepend(-1)));
             Assert.Equal(new[] { "b1" }, new[] { "a1", "b1" }.Except(new[] { "a2" }, s => s[0]));
             Assert.True(new[] { "a1" }.Contains("A2", s => s[0], new CaseInsensitiveChar()));
 
