@@ -16,8 +16,10 @@ namespace Alririo
         {
             if (type.IsGenericType)
             {
-                // The name of a generic type ends in a backtick and its arity, which is cut off.
-                var typeName = type.Name.Remove(type.Name.IndexOf('`'));
+                // The name of a generic type ends in a backtick and its arity, which is cut off; a
+                // type nested in a generic type has no backtick of its own.
+                var tick = type.Name.IndexOf('`');
+                var typeName = tick < 0 ? type.Name : type.Name.Remove(tick);
                 if (type.GenericTypeArguments.Any())
                 {
                     var args = type.GenericTypeArguments.Select(arg => arg.GetSmartName());

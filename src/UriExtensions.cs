@@ -9,11 +9,11 @@ namespace Alririo
 
         /// <summary>
         /// A bare trailing '?' is dropped so the first new parameter does not produce "??". Keys
-        /// and values are percent-escaped, and existing keys are not replaced.
+        /// and values are percent-escaped, existing keys are not replaced, and a fragment stays last.
         /// </summary>
         public static Uri AppendParametersToQueryString(this Uri uri, IDictionary<string, string> parametersToAppend)
         {
-            var url = uri.AbsoluteUri;
+            var url = uri.GetLeftPart(UriPartial.Query);
             if (url.EndsWith("?"))
             {
                 url = url.Substring(0, url.Length - 1);
@@ -25,7 +25,7 @@ namespace Alririo
                 q += (appendFirst ? "?" : "&") + Uri.EscapeDataString(prm.Key) + "=" + Uri.EscapeDataString(prm.Value);
                 appendFirst = false;
             }
-            return new Uri(url + q);
+            return new Uri(url + q + uri.Fragment);
         }
 
         /// <summary>

@@ -70,13 +70,16 @@ namespace Alririo.Collections
                     return this.container.GetOrAdd(k, v);
                 }
             }
-            var value = GetValue(key, valueFactory);
-            // A count of zero is taken to mean the factory just made this value. The first caller
-            // sees 0, reports created and raises the count to 1; the next caller sees 1.
-            created = value.RefCount() == 0;
-            value.AddRef();
-            if (created) this.OnNext();
-            return value;
+            lock (this.container)
+            {
+                var value = GetValue(key, valueFactory);
+                // A count of zero is taken to mean the factory just made this value. The first caller
+                // sees 0, reports created and raises the count to 1; the next caller sees 1.
+                created = value.RefCount() == 0;
+                value.AddRef();
+                if (created) this.OnNext();
+                return value;
+            }
         }
 
         public TValue AddOrUpdate(TKey key, Func<TKey, TValue> addValueFactory, Func<TKey, TValue, TValue> updateValueFactory) => AddOrUpdate(key, addValueFactory, updateValueFactory, out var _);
@@ -96,13 +99,16 @@ namespace Alririo.Collections
                     });
                 }
             }
-            var value = GetValue(key, addValueFactory, updateValueFactory);
-            // If the update factory returns the existing object, this counts as one more
-            // reference, not as a creation.
-            created = value.RefCount() == 0;
-            value.AddRef();
-            if (created) this.OnNext();
-            return value;
+            lock (this.container)
+            {
+                var value = GetValue(key, addValueFactory, updateValueFactory);
+                // If the update factory returns the existing object, this counts as one more
+                // reference, not as a creation.
+                created = value.RefCount() == 0;
+                value.AddRef();
+                if (created) this.OnNext();
+                return value;
+            }
         }
 
         public int Release(TKey key) => Release(key, out var _);
@@ -113,14 +119,17 @@ namespace Alririo.Collections
         public int Release(TKey key, out TValue value)
         {
             var refs = 0;
-            if (this.container.TryGetValue(key, out value))
+            lock (this.container)
             {
-                refs = value.Release();
-                if (refs == 0)
+                if (this.container.TryGetValue(key, out value))
                 {
-                    if (this.container.TryRemove(key, out var _))
+                    refs = value.Release();
+                    if (refs == 0)
                     {
-                        this.OnNext();
+                        if (this.container.TryRemove(key, out var _))
+                        {
+                            this.OnNext();
+                        }
                     }
                 }
             }

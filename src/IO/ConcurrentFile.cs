@@ -68,9 +68,8 @@ namespace Alririo.IO
 
         private static string NormalizePath(string path)
         {
-            // Going through Uri lets file URIs be accepted; relative paths make the Uri
-            // constructor throw.
-            return Path.GetFullPath(new Uri(path).LocalPath);
+            // Going through Uri lets file URIs be accepted; a relative path is resolved as it is.
+            return Path.GetFullPath(Uri.TryCreate(path, UriKind.Absolute, out var uri) ? uri.LocalPath : path);
         }
     }
 }

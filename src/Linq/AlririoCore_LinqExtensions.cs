@@ -264,14 +264,16 @@ namespace Alririo.Linq
 
 		/// <summary>
 		/// Yields items of second that are new by key or differ from their first-sequence match by
-		/// default equality. NonNull drops entries whose current stayed null because the key was
-		/// only in first.
+		/// default equality. Keys only in first are dropped; the keys are looked up, as the default
+		/// that ZipByKey leaves is no null for a value type.
 		/// </summary>
 		[SuppressMessage("ReSharper", "PossibleMultipleEnumeration")]
 		public static IEnumerable<T> GetChanges<T, K>(this IEnumerable<T> first, IEnumerable<T> second, Func<T, K> keySelector)
 		{
+			var firstKeys = new HashSet<K>(first.Select(keySelector));
+			var secondKeys = new HashSet<K>(second.Select(keySelector));
 			return (from a in first.ZipByKey(second, value => keySelector(value))
-					where a.previous == null || !EqualityComparer<T>.Default.Equals(a.previous, a.current)
+					where secondKeys.Contains(a.key) && (!firstKeys.Contains(a.key) || !EqualityComparer<T>.Default.Equals(a.previous, a.current))
 					select a.current).NonNull();
 		}
 

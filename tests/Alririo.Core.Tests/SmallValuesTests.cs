@@ -13,6 +13,7 @@ namespace Alririo
             Assert.Equal("Dictionary[String, List[Int32]]", TypeEx.GetSmartName<Dictionary<string, List<int>>>());
             Assert.Equal("Dictionary[,]", typeof(Dictionary<,>).GetSmartName());
             Assert.Equal("String", typeof(string).GetSmartName());
+            Assert.Equal("Enumerator[Int32]", typeof(List<int>.Enumerator).GetSmartName());
         }
 
         [Fact]

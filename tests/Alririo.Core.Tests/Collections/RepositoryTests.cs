@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 #pragma warning disable CS0618 // SingletonRepository is obsolete
@@ -48,6 +50,42 @@ namespace Alririo.Collections
             repository.Dispose();
             Assert.True(replacement.Disposed);
             Assert.True(repository.IsDisposed);
+        }
+
+        private class SlowResource : IDisposable
+        {
+            public readonly ManualResetEventSlim Disposing = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Proceed = new ManualResetEventSlim();
+            public void Dispose()
+            {
+                Disposing.Set();
+                Proceed.Wait(TimeSpan.FromSeconds(5));
+            }
+        }
+
+        [Fact]
+        public void ValueBeingReleasedIsNotHandedOut()
+        {
+            var adds = new Func<Repository<string, SlowResource>, (SlowResource value, bool created)>[]
+            {
+                r => (r.GetOrAdd("k", _ => new SlowResource(), out var created), created),
+                r => (r.AddOrUpdate("k", _ => new SlowResource(), (_, previous) => previous, out var created), created),
+            };
+            foreach (var add in adds)
+            {
+                var repository = new Repository<string, SlowResource>();
+                var last = repository.GetOrAdd("k", _ => new SlowResource());
+                var release = Task.Run(() => repository.Release("k"));
+                last.Disposing.Wait();
+                var adding = Task.Run(() => add(repository));
+                adding.Wait(200); // while Release of the last reference is still disposing
+                last.Proceed.Set();
+                release.Wait();
+                Assert.True(adding.Result.created);
+                Assert.NotSame(last, adding.Result.value);
+                Assert.True(repository.TryGetValue("k", out var held));
+                Assert.Same(held, adding.Result.value);
+            }
         }
 
         [Fact]

@@ -14,6 +14,7 @@ namespace Alririo.IO
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
             ConcurrentFile.WriteAllText(path, "text");
             Assert.Equal("text", ConcurrentFile.ReadAllText(path));
+            Assert.Equal("text", ConcurrentFile.ReadAllText(Path.GetRelativePath(Environment.CurrentDirectory, path)));
             File.Delete(path);
         }
 

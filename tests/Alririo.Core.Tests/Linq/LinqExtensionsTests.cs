@@ -32,6 +32,8 @@ namespace Alririo.Linq
             var zipped = new[] { "A1" }.ZipByKey(new[] { "A2", "B2" }, s => s[0]).ToArray();
             Assert.Equal(new[] { ('A', "A1", "A2"), ('B', (string)null, "B2") }, zipped);
             Assert.Equal(new[] { "B2" }, new[] { "A1", "C1" }.GetChanges(new[] { "A1", "B2" }, s => s[0]));
+            Assert.Empty(new[] { 1, 2 }.GetChanges(new[] { 2 }, x => x));
+            Assert.Equal(new[] { 0 }, new[] { 1 }.GetChanges(new[] { 0, 1 }, x => x));
 
             var canceled = new CancellationTokenSource();
             canceled.Cancel();
