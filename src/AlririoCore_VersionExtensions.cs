@@ -13,7 +13,7 @@ namespace Alririo
             if (self.Revision == 0)
             {
                 var now = DateTimeOffset.Now;
-                var revision = ((now.Year.ToString().Tail(2) + (now.DayOfYear / 7).ToString("D2"))).ToString();
+                var revision = now.Year.ToString().Tail(2) + (now.DayOfYear / 7).ToString("D2");
                 return new Version(self.Major, self.Minor, self.Build, int.Parse(revision));
             }
             return self;

@@ -402,7 +402,7 @@ namespace Alririo
 				return Infinity;
 
 			return ranges.Cast<IRangeRegular>()
-				.SelectMany(range => (IEnumerable<IRangeItem>)range)
+				.SelectMany(range => range)
 				.MergeItems();
 		} // func MergeRanges
 

@@ -19,6 +19,6 @@ namespace Alririo.Collections
         /// Adds a fixed constant to the wrapped hash. The product wraps silently, so equal items
         /// still get equal hashes.
         /// </summary>
-        public int GetHashCode(T obj) => unchecked(1215139212 * -1521134295) + (this.unsafeComparer.GetHashCode(obj));
+        public int GetHashCode(T obj) => unchecked(1215139212 * -1521134295) + this.unsafeComparer.GetHashCode(obj);
     }
 }

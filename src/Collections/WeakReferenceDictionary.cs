@@ -74,7 +74,7 @@ namespace Alririo.Collections
         /// A live existing value is kept. A collected or null target is rebuilt by valueFactory and
         /// stored in the same weak reference.
         /// </summary>
-        public TValue GetOrAdd(TKey key, Func<TKey, TValue> valueFactory) => this.AddOrUpdate(key, valueFactory, (_, value) => { var updatedValue = value; if (updatedValue == null) updatedValue = valueFactory(_); return updatedValue; });
+        public TValue GetOrAdd(TKey key, Func<TKey, TValue> valueFactory) => this.AddOrUpdate(key, valueFactory, (k, value) => value ?? valueFactory(k));
         public TValue AddOrUpdate(TKey key, Func<TKey, TValue> addValueFactory, Func<TKey, TValue, TValue> updateValueFactory)
         {
             var value = default(TValue);

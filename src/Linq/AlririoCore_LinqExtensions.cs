@@ -177,7 +177,7 @@ namespace Alririo.Linq
 			}
 			// Zero on every counter means each element appears the same number of times in both
 			// sequences.
-			return counters.Values.All((int counter) => counter == 0);
+			return counters.Values.All(counter => counter == 0);
 		}
 
 		public static IEnumerable<T> Concat<T>(this IEnumerable<T> self, params T[] values)
@@ -204,7 +204,7 @@ namespace Alririo.Linq
 		[Obsolete("Use self.Select(map).NonNull() instead")]
 		public static IEnumerable<T2> SelectNotNull<T1,T2>(this IEnumerable<T1> self, Func<T1,T2> map)
 		{
-			return self.Select(map).Where(x => x != null).Select(x => x);
+			return self.Select(map).Where(x => x != null);
 		}
 
 		[SuppressMessage("ReSharper", "ConvertClosureToMethodGroup")]

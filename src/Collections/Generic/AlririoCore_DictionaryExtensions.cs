@@ -20,12 +20,12 @@ namespace Alririo.Collections.Generic
         {
             if (source.TryGetValue(key, out TValue value))
             {
-                _ = created = false;
+                created = false;
                 return value;
             }
             else
             {
-                _ = created = true;
+                created = true;
                 // The factory gets the key and its result is stored before it is returned, so
                 // later calls with the same key skip the factory.
                 return source[key] = valueFactory(key);

@@ -23,9 +23,7 @@ namespace Alririo.Collections.Generic
         /// </summary>
         public static bool RemoveRange<T>(this HashSet<T> self, IEnumerable<T> values)
         {
-            var result = false;
-            result = values.Aggregate(result, (acc, value) => self.Remove(value) ? true : acc);
-            return result;
+            return values.Aggregate(false, (acc, value) => self.Remove(value) ? true : acc);
         }
     }
 }

@@ -79,9 +79,7 @@ namespace Alririo.Collections.Generic
         /// </summary>
         public bool AddRange(IEnumerable<T> values)
         {
-            var result = true;
-            result = values.Aggregate(result, (acc, value) => this.Add(value) ? acc : false);
-            return result;
+            return values.Aggregate(true, (acc, value) => this.Add(value) ? acc : false);
         }
 
         public bool Add(T value)
@@ -111,7 +109,7 @@ namespace Alririo.Collections.Generic
             // dictionary. The predicate runs twice per value.
             var removedValues = this.hashSet.Where(predicate).ToArray();
             if (this.hashSet.RemoveWhere(v => predicate(v)) > 0)
-                return removedValues.Select(v => this.elements[v]).Do(e => (this.elements).Remove(e.Value)).ToArray();
+                return removedValues.Select(v => this.elements[v]).Do(e => this.elements.Remove(e.Value)).ToArray();
             else
                 return new Element[0];
         }

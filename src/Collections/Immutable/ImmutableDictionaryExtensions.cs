@@ -29,8 +29,7 @@ namespace Alririo.Collections.Immutable
             var noneKeys = kvps.Where(kv => kv.value.IsNone).Select(kv => kv.key);
             // Sets run before removals, so a key paired with both a Some and a None ends up
             // removed.
-            var x = self.SetItems(someKvps).RemoveRange(noneKeys);
-            return x;
+            return self.SetItems(someKvps).RemoveRange(noneKeys);
         }
 
         /// <summary>
