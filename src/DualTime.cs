@@ -23,13 +23,13 @@ namespace Alririo
 
         public override int GetHashCode() => unchecked(-691572389 * -1521134295 + Local.GetHashCode()) * -1521134295 + Remote.GetHashCode();
 
-        public override bool Equals(object obj) => (obj is DualTime other) ? Equals(other) : false;
+        public override bool Equals(object obj) => obj is DualTime other && Equals(other);
 
         /// <summary>
         /// Equal only when both Local and Remote match. DateTimeOffset compares UTC instants, so
         /// differing offsets for the same instant are equal.
         /// </summary>
-        public bool Equals(DualTime other) => Local.Equals(other.Local) ? Remote.Equals(other.Remote) : false;
+        public bool Equals(DualTime other) => Local.Equals(other.Local) && Remote.Equals(other.Remote);
 
         /// <summary>
         /// Produces "Local: …, Remote: …, Delay: …", with Delay in TimeSpanEx.Format style.

@@ -825,9 +825,7 @@ namespace Alririo
 
 			public override bool Equals(IRange other)
 			{
-				return !(other is Degenerated val)
-					? false
-					: value == val.value;
+				return other is Degenerated val && value == val.value;
 			} // func Equals
 		} // class Degenerated
 

@@ -25,7 +25,7 @@ namespace Alririo
         /// </summary>
         public override int GetHashCode() => -1937169414 + EqualityComparer<T>.Default.GetHashCode(Value);
 
-        public override bool Equals(object? obj) => obj is Ref<T> other ? Equals(other) : obj is T value ? Equals(value) : false;
+        public override bool Equals(object? obj) => obj is Ref<T> other ? Equals(other) : obj is T value && Equals(value);
 
         public bool Equals(Ref<T>? other) => other != null && EqualityComparer<T>.Default.Equals(Value, other.Value);
 
