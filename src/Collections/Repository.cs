@@ -89,9 +89,9 @@ namespace Alririo.Collections
             {
                 lock (this.container)
                 {
-                    return this.container.AddOrUpdate(k, a, (_, previousValue) =>
+                    return this.container.AddOrUpdate(k, a, (existingKey, previousValue) =>
                     {
-                        var value = u(_, previousValue);
+                        var value = u(existingKey, previousValue);
                         // If the update factory returns a different object, the replaced value
                         // loses the reference that was counted for it.
                         if (!ReferenceEquals(value, previousValue)) previousValue.Release();

@@ -34,7 +34,7 @@ namespace Alririo.Diagnostics
         /// Arguments are turned into strings before formatting, so format specifiers such as {0:N2}
         /// apply to those strings and not to the original values.
         /// </summary>
-        public static string Format(string format, params object[] args) { return $"[{Header}] {string.Format(format, args.Select(_ => _.ToStringEx()).ToArray())}"; }
+        public static string Format(string format, params object[] args) { return $"[{Header}] {string.Format(format, args.Select(arg => arg.ToStringEx()).ToArray())}"; }
 
         public static void Write(object arg1) { Trace.Write(Format(arg1)); }
         public static void Write(string message) { Trace.Write(Format(message)); }
